@@ -88,9 +88,9 @@ namespace DataQualityCheck
                 dr1["Branch"] = "Select Branch";
                 dr1["BranchId"] = "0";
                 dsStatus.Tables[0].Rows.InsertAt(dr1, 0);
-                cmbBranch.DataSource = dsStatus.Tables[0];
                 cmbBranch.DisplayMember = "Branch";
                 cmbBranch.ValueMember = "BranchId";
+                cmbBranch.DataSource = dsStatus.Tables[0];
                 cmbBranch.Enabled = true;
 
                 // The pickers start from the FromDate and ToDate app settings.
