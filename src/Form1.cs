@@ -553,6 +553,9 @@ namespace DataQualityCheck
 
             try
             {
+                // Each click checks the settings and folders afresh.
+                flagAllFoldersExist = flagAllSettings = true;
+                strMissingFolders = strMissingSettings = "";
                 if (conn.State == ConnectionState.Closed) conn.Open();
                 OdbcCommand cmd = new OdbcCommand("SELECT NAME FROM SETTINGS WHERE ID = 'IMPORTPATH'", conn);
                 object x = cmd.ExecuteScalar();
@@ -562,8 +565,6 @@ namespace DataQualityCheck
                 }
                 else
                 {
-                    // The flags and missing lists are instance fields and accumulate across
-                    // clicks. Nothing here resets them.
                     flagAllSettings = false;
                     strMissingSettings += "IMPORTPATH, ";
                 }
@@ -742,6 +743,14 @@ namespace DataQualityCheck
 
                         }
                         WriteToLogFile("splitFileDaywiseFromDBaseFirstTime ", "Ended");
+                        if (cmbDistributor.SelectedValue.ToString() != "0")
+                        {
+                            lblMessage.Text = "Files created successfully for " + companyName;
+                        }
+                        else
+                        {
+                            lblMessage.Text = "Files created successfully for All Distributors";
+                        }
                     }
                     else
                     {
@@ -756,14 +765,6 @@ namespace DataQualityCheck
                     WriteToLogFile("splitFileDaywiseFromDBaseFirstTime ", "Settings does not Exist :" + strMissingSettings);
                 }
                 conn.Close();
-                if (cmbDistributor.SelectedValue.ToString() != "0")
-                {
-                    lblMessage.Text = "Files created successfully for " + companyName;
-                }
-                else
-                {
-                    lblMessage.Text = "Files created successfully for All Distributors";
-                }
 
             }
             catch (Exception ex)
