@@ -39,8 +39,8 @@ namespace DataQualityCheck.Tests
 
             Assert.Equal(new[] { newFile }, Directory.GetFiles(backup).Select(Path.GetFileName));
             Assert.True(File.Exists(Path.Combine(before, DateTime.Today.ToString("dd-MMM-yyyy"), "IN_42_20200101_" + OldHash + ".TXT")));
-            Assert.Equal(hash, Query("select hashcode from splitfileinfo").Rows[0][0]);
-            Assert.Equal(OldHash, Query("select hashcode from splitfileinfo_movedentries").Rows[0][0]);
+            Assert.Equal(new[] { hash }, Rows("select hashcode from splitfileinfo"));
+            Assert.Equal(new[] { OldHash }, Rows("select hashcode from splitfileinfo_movedentries"));
             Assert.Contains("For : ERP42, New IN files Count:  ### 1", TodaysLog("DataQualityCheckLogSummary"));
         }
 
@@ -60,7 +60,7 @@ namespace DataQualityCheck.Tests
                 string verify = EmptyFolder("BeforeDBDaywiseFiles");
                 Click(form, "btnCreateSplittedFiles");
                 Assert.Equal(new[] { "IN_42_20200102_" }, Directory.GetFiles(Directory.GetDirectories(verify).Single()).Select(name => Path.GetFileName(name).Substring(0, 15)));
-                Assert.Equal(new object[] { "01/Jan/2020", "02/Jan/2020", "02/Jan/2020" }, Query("select to_char(date, 'DD/Mon/YYYY') from splitfileinfo_movedentries order by date").Rows.Cast<System.Data.DataRow>().Select(row => row[0]));
+                Assert.Equal(new[] { "01/Jan/2020", "02/Jan/2020", "02/Jan/2020" }, Rows("select to_char(date, 'DD/Mon/YYYY') from splitfileinfo_movedentries order by date"));
             }
         }
 

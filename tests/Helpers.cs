@@ -42,7 +42,8 @@ namespace DataQualityCheck.Tests
             return comboBox.Items.Cast<object>().Select(comboBox.GetItemText).ToArray();
         }
 
-        public static DataTable Query(string sql, params object[] values)
+        // Each row's values, joined by spaces.
+        public static string[] Rows(string sql, params object[] values)
         {
             using (OdbcConnection connection = new OdbcConnection(ConfigurationManager.AppSettings["ConnectionString"]))
             {
@@ -50,18 +51,18 @@ namespace DataQualityCheck.Tests
                 foreach (object value in values) adapter.SelectCommand.Parameters.AddWithValue("@value", value);
                 DataTable table = new DataTable();
                 adapter.Fill(table);
-                return table;
+                return table.Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray)).ToArray();
             }
         }
 
         public static void Execute(string sql, params object[] values)
         {
-            Query(sql, values);
+            Rows(sql, values);
         }
 
         public static string Setting(string id)
         {
-            return Query("select name from settings where id = ?", id).Rows[0][0].ToString();
+            return Rows("select name from settings where id = ?", id)[0];
         }
 
         // An empty folder of the settings' name.
