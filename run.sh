@@ -3,6 +3,10 @@
 # bash run.sh start: the same, then starts DataQualityCheck.
 set -euo pipefail
 cd "$(dirname "$0")"
+case "${1:-}" in
+  test|start) ;;
+  *) echo "usage: bash run.sh test|start" >&2; exit 2 ;;
+esac
 
 # PostgreSQL, with a fresh database of schema, built-ins and sample data.
 pg_ctlcluster $(pg_lsclusters -h | head -n 1 | cut -d ' ' -f 1,2) start 2>/dev/null || true
@@ -22,13 +26,13 @@ mono stubs/bin/Debug/net48/SqlServerStandIn.exe &
 standin=$!
 trap "kill $standin" EXIT
 port=$(grep -o 'Port=[0-9]*' src/App.config | cut -d = -f 2)
-until (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do sleep 0.2; done
+until (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do kill -0 $standin; sleep 0.2; done
 
 export MONO_IOMAP=all
 display=""
 [ -n "${DISPLAY:-}" ] || display="xvfb-run -a"
-case "${1:-}" in
-  test) $display dotnet test --no-build -nologo tests/DataQualityCheck.Tests.csproj ;;
-  start) $display mono src/bin/Debug/net48/DataQualityCheck.exe ;;
-  *) echo "usage: bash run.sh test|start" >&2; exit 2 ;;
-esac
+if [ "$1" = test ]; then
+  $display dotnet test --no-build -nologo tests/DataQualityCheck.Tests.csproj
+else
+  $display mono src/bin/Debug/net48/DataQualityCheck.exe
+fi
