@@ -111,7 +111,7 @@ namespace SqlServerStandIn
             return body.Take(start).Concat(sql).Concat(body.Skip(end)).ToArray();
         }
 
-        public static string Translate(string sql)
+        static string Translate(string sql)
         {
             // [name] is T-SQL's quoting of a name; PostgreSQL folds unquoted names to lower case.
             sql = Regex.Replace(sql, @"\[([A-Za-z_]\w*)\]", m => "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
