@@ -28,8 +28,8 @@ namespace SqlServerStandIn
             listener.Start();
             while (true)
             {
-                TcpClient client = listener.AcceptTcpClient();
-                TcpClient server = new TcpClient("127.0.0.1", PostgresPort);
+                NetworkStream client = listener.AcceptTcpClient().GetStream();
+                NetworkStream server = new TcpClient("127.0.0.1", PostgresPort).GetStream();
                 new Thread(() => Pump(server, client, false)) { IsBackground = true }.Start();
                 new Thread(() => Pump(client, server, true)) { IsBackground = true }.Start();
             }
@@ -37,11 +37,10 @@ namespace SqlServerStandIn
 
         // Copies one direction of a connection; the client's messages are read one by one so that
         // their SQL can be rewritten.
-        static void Pump(TcpClient source, TcpClient target, bool fromClient)
+        static void Pump(Stream from, Stream to, bool fromClient)
         {
             try
             {
-                Stream from = source.GetStream(), to = target.GetStream();
                 if (!fromClient) from.CopyTo(to);
                 else
                 {
@@ -68,8 +67,8 @@ namespace SqlServerStandIn
             catch (ObjectDisposedException) { }
             finally
             {
-                source.Close();
-                target.Close();
+                from.Close();
+                to.Close();
             }
         }
 
