@@ -43,6 +43,7 @@ namespace DataQualityCheck
         bool flagAllFoldersExist = true;
         bool flagAllSettings = true;
         bool flagApplyCutOffDateDiff = false;
+        bool flagFilesFailed = false;
         string validName = "";
         string strMissingFolders = "";
         string strMissingSettings = "";
@@ -363,8 +364,8 @@ namespace DataQualityCheck
             }
             finally
             {
-                streamWriter.Close();
-                writer.Close();
+                if (streamWriter != null) streamWriter.Close();
+                if (writer != null) writer.Close();
             }
         }
 
@@ -398,8 +399,8 @@ namespace DataQualityCheck
             }
             finally
             {
-                streamWriter.Close();
-                writer.Close();
+                if (streamWriter != null) streamWriter.Close();
+                if (writer != null) writer.Close();
             }
         }
 
@@ -456,6 +457,8 @@ namespace DataQualityCheck
                         iniFileCreationCSVImport(BackupTXTPath, fi.Name.ToString(), ",");
                         dtableCSVData = new DataTable();
                         dtableCSVData = ReadCSVToTableImporting(BackupTXTPath, fi.Name.ToString(), pattern, distid);
+                        // A file that could not be read is logged and skipped.
+                        if (dtableCSVData == null) continue;
                         filecount = dtableCSVData.Rows.Count;
                         // salequantity is copied into a decimal column so that Compute can sum it.
                         dtableCSVData.Columns.Add("SQty", typeof(decimal));
@@ -480,9 +483,9 @@ namespace DataQualityCheck
                     
                 }
 
-                // UNION, not UNION ALL, joins SALES and CompetitionSales. Identical per-day rows
-                // from the two tables collapse into one before the totals are summed.
-                string strQry = "insert into DataQCDistDateDBCount select distinct DistributorId,date,sum(s.rcount),'IN',sum(s.Qty) from (select DistributorId,voucherdate,count(*) as rcount,sum(salequantity) as Qty  from SALES where voucherdate>=? and voucherdate<=? group by DistributorId,voucherdate union select DistributorId,voucherdate,count(*) as rcount,sum(salequantity) as Qty  from CompetitionSales  where voucherdate>=? and voucherdate<=? group by DistributorId,voucherdate ) as s, PDate where s.voucherdate=pdate.date group by DistributorId,date order by DistributorId,date";
+                // UNION ALL joins SALES and CompetitionSales, so identical per-day rows from the two
+                // tables are both summed.
+                string strQry = "insert into DataQCDistDateDBCount select distinct DistributorId,date,sum(s.rcount),'IN',sum(s.Qty) from (select DistributorId,voucherdate,count(*) as rcount,sum(salequantity) as Qty  from SALES where voucherdate>=? and voucherdate<=? group by DistributorId,voucherdate union all select DistributorId,voucherdate,count(*) as rcount,sum(salequantity) as Qty  from CompetitionSales  where voucherdate>=? and voucherdate<=? group by DistributorId,voucherdate ) as s, PDate where s.voucherdate=pdate.date group by DistributorId,date order by DistributorId,date";
                 cmndUpdate.Connection = DBCon1;
                 cmndUpdate.CommandText = strQry;
                 cmndUpdate.Parameters.Clear();
@@ -504,6 +507,9 @@ namespace DataQualityCheck
                 cmndUpdate.Connection = DBCon1;
                 cmndUpdate.CommandText = strQry;
                 cmndUpdate.ExecuteNonQuery();
+                objread.Close();
+                DBCon.Close();
+                DBCon1.Close();
 
                 WriteToLogFile("Page Load ", "Application End");
                 
@@ -555,6 +561,7 @@ namespace DataQualityCheck
             {
                 // Each click checks the settings and folders afresh.
                 flagAllFoldersExist = flagAllSettings = true;
+                flagFilesFailed = false;
                 strMissingFolders = strMissingSettings = "";
                 if (conn.State == ConnectionState.Closed) conn.Open();
                 OdbcCommand cmd = new OdbcCommand("SELECT NAME FROM SETTINGS WHERE ID = 'IMPORTPATH'", conn);
@@ -743,7 +750,11 @@ namespace DataQualityCheck
 
                         }
                         WriteToLogFile("splitFileDaywiseFromDBaseFirstTime ", "Ended");
-                        if (cmbDistributor.SelectedValue.ToString() != "0")
+                        if (flagFilesFailed)
+                        {
+                            lblMessage.Text = "Files creation failed, Please check log file";
+                        }
+                        else if (cmbDistributor.SelectedValue.ToString() != "0")
                         {
                             lblMessage.Text = "Files created successfully for " + companyName;
                         }
@@ -788,7 +799,7 @@ namespace DataQualityCheck
 
                 string selectCommandText = "exec  prDBDayWiseFile ?,?,?,?";
 
-                // conn1 is opened here and closed at the end of the method.
+                // conn1 is opened here and closed at the end of the method, or in the catch.
                 conn1.Open();
 
                 string cmdText1 = selectCommandText;
@@ -959,6 +970,11 @@ namespace DataQualityCheck
             }
             catch (Exception bb)
             {
+                // A failed call releases the day file and conn1, so that the next call can run.
+                if (streamWriter != null) streamWriter.Close();
+                if (writer != null) writer.Close();
+                conn1.Close();
+                flagFilesFailed = true;
                 WriteToLogFile("CreateSelectionFiles ", bb.Message);
             }
 

@@ -90,6 +90,20 @@ namespace DataQualityCheck.Tests
             }
         }
 
+        [Fact]
+        public void CreateSplittedFiles_WorksAgainOnceTheDaywiseFolderIsBack()
+        {
+            string daywise = EmptyFolder("DBDaywiseFiles");
+            Directory.Delete(daywise);
+            using (Form1 form = Open())
+            {
+                Click(form, "btnCreateSplittedFiles");
+                Directory.CreateDirectory(daywise);
+                Click(form, "btnCreateSplittedFiles");
+                Assert.Equal(18, Directory.GetFiles(daywise).Length);
+            }
+        }
+
         // splitfileinfo as an earlier import of Alpha Traders' IN files of these days left it, before
         // their rows changed.
         static void PretendEarlierImport(params string[] days)
