@@ -212,16 +212,16 @@ namespace DataQualityCheck
                             strLine = strLine.Replace("'", "`");
                             // The split is on the quote-comma-quote sequence, not on a bare comma,
                             // so commas inside a quoted value stay in that value.
-                            string[] rows = strLine.Split(new string[] { delimiter + "," + delimiter }, StringSplitOptions.None);
-                            if (rows.Length > 0)
+                            string[] fields = strLine.Split(new string[] { delimiter + "," + delimiter }, StringSplitOptions.None);
+                            if (fields.Length > 0)
                             {
-                                DataRow rColTypeDR = dtCSV.NewRow();
+                                DataRow drCSV = dtCSV.NewRow();
                                 // The number of pieces must not exceed the column count of dtCSV,
                                 // or the assignment throws. The inner catch then logs the error
                                 // and stops reading the rest of the file, and only the rows added
                                 // so far are kept.
-                                rColTypeDR.ItemArray = rows;
-                                dtCSV.Rows.Add(rColTypeDR);
+                                drCSV.ItemArray = fields;
+                                dtCSV.Rows.Add(drCSV);
                             }
                         }
                     }
@@ -442,7 +442,7 @@ namespace DataQualityCheck
                     // the insert below.
                     string distid = int.Parse(objread["DistributorId"].ToString()).ToString();
                     string dateFormat = objread["dateFormat"].ToString();
-                    DateTime dtnow = DateTime.Parse(objread["date"].ToString());
+                    DateTime dtDate = DateTime.Parse(objread["date"].ToString());
 
                     DirectoryInfo info = new DirectoryInfo(BackupTXTPath);
                     DataTable dtableCSVData  = new DataTable();
@@ -476,7 +476,7 @@ namespace DataQualityCheck
                     cmndUpdate.CommandText = cmdString;
                     cmndUpdate.Parameters.Clear();
                     cmndUpdate.Parameters.AddWithValue("@DistributorId", distid.PadLeft(15, '0'));
-                    cmndUpdate.Parameters.AddWithValue("@Date", dtnow.ToString("dd/MMM/yyyy"));
+                    cmndUpdate.Parameters.AddWithValue("@Date", dtDate.ToString("dd/MMM/yyyy"));
                     cmndUpdate.Parameters.AddWithValue("@FileRecordCount", filecount);
                     cmndUpdate.Parameters.AddWithValue("@FileSalesQuantity", FileSalesQuantity);
                     cmndUpdate.ExecuteNonQuery();
@@ -784,7 +784,7 @@ namespace DataQualityCheck
             }
         }
 
-        public void CreateSelectionFiles(string selection, DateTime StartDate, DateTime EndDate, DataTable dtXMLSales, string strERPCode)
+        public void CreateSelectionFiles(string selection, DateTime StartDate, DateTime EndDate, DataTable dtXMLSelection, string strERPCode)
         {
             try
             {
@@ -803,26 +803,26 @@ namespace DataQualityCheck
                 conn1.Open();
 
                 string cmdText1 = selectCommandText;
-                OdbcDataAdapter loCommand1;
-                loCommand1 = new OdbcDataAdapter(cmdText1, conn1);
-                loCommand1.SelectCommand.Parameters.AddWithValue("@DistributorId", DIST_ID);
-                loCommand1.SelectCommand.Parameters.AddWithValue("@StartDate", StartDate.ToString("dd/MMM/yyyy"));
-                loCommand1.SelectCommand.Parameters.AddWithValue("@EndDate", EndDate.ToString("dd/MMM/yyyy"));
-                loCommand1.SelectCommand.Parameters.AddWithValue("@Selection", selection);
-                loCommand1.SelectCommand.CommandTimeout = 0;
-                DataSet dsScheme = new DataSet();
-                DataTable dtCustomerScheme = new DataTable("Customer");
+                OdbcDataAdapter loAdapter1;
+                loAdapter1 = new OdbcDataAdapter(cmdText1, conn1);
+                loAdapter1.SelectCommand.Parameters.AddWithValue("@DistributorId", DIST_ID);
+                loAdapter1.SelectCommand.Parameters.AddWithValue("@StartDate", StartDate.ToString("dd/MMM/yyyy"));
+                loAdapter1.SelectCommand.Parameters.AddWithValue("@EndDate", EndDate.ToString("dd/MMM/yyyy"));
+                loAdapter1.SelectCommand.Parameters.AddWithValue("@Selection", selection);
+                loAdapter1.SelectCommand.CommandTimeout = 0;
+                DataSet dsDayWise = new DataSet();
+                DataTable dtDayWise = new DataTable("Customer");
 
-                string strRespectiveMonthFile = "";
+                string strRespectiveDayFile = "";
                 string strbackupFileName = "";
                 FileInfo backupFilename;
 
-                loCommand1.Fill(dsScheme);
-                dtCustomerScheme = dsScheme.Tables[0];
+                loAdapter1.Fill(dsDayWise);
+                dtDayWise = dsDayWise.Tables[0];
                OdbcCommand cmd;
                object result;
                 DataRow[] drFilterrows;
-                FileInfo[] goodFiles;
+                FileInfo[] matchingFiles;
                 
 
 
@@ -832,12 +832,12 @@ namespace DataQualityCheck
 
                      // int.Parse drops leading zeros from the id, so "000000000000042" gives file
                      // names with 42.
-                     strRespectiveMonthFile = selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_*." + FILEEXTENSION;
+                     strRespectiveDayFile = selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_*." + FILEEXTENSION;
 
                      
-                     goodFiles = dInfo.GetFiles(strRespectiveMonthFile);
+                     matchingFiles = dInfo.GetFiles(strRespectiveDayFile);
                     
-                    if (goodFiles.Length == 0)
+                    if (matchingFiles.Length == 0)
                     {
                         writer = File.Create(DBDaywiseFiles + "\\" + selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "." + FILEEXTENSION);
                     }
@@ -845,7 +845,7 @@ namespace DataQualityCheck
                     {
                         // Only the first matching file is deleted before the new unhashed file is
                         // created.
-                        File.Delete(DBDaywiseFiles + "\\" + goodFiles[0].Name);
+                        File.Delete(DBDaywiseFiles + "\\" + matchingFiles[0].Name);
                         writer = File.Create(DBDaywiseFiles + "\\" + selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "." + FILEEXTENSION);
                     }
 
@@ -854,13 +854,13 @@ namespace DataQualityCheck
                     // Rows are filtered to the one day and sorted on fixed columns, so the same
                     // data always gives the same line order. That keeps the hash stable between
                     // runs.
-                    drFilterrows = dtCustomerScheme.Select(" voucherdate = '" + day.Date.ToString(strCommonDateFormat,CultureInfo.InvariantCulture) + "'" , "vouchernumber ASC,voucherdate ASC,vendorcode ASC,productcode ASC,salequantity ASC");
+                    drFilterrows = dtDayWise.Select(" voucherdate = '" + day.Date.ToString(strCommonDateFormat,CultureInfo.InvariantCulture) + "'" , "vouchernumber ASC,voucherdate ASC,vendorcode ASC,productcode ASC,salequantity ASC");
                     foreach (DataRow dr in drFilterrows)
                     {
                         // The number of fields written per row equals the number of rows in the
                         // XML settings table for this selection, not the number of columns in the
                         // result set.
-                        for (int i = 0; i < dtXMLSales.Rows.Count; i++)
+                        for (int i = 0; i < dtXMLSelection.Rows.Count; i++)
                         {
                             strImportString = strImportString + COLUMNSEPARATOR + dr[i].ToString() + COLUMNSEPARATOR + FIELDSEPARATOR;
                         }
@@ -904,19 +904,19 @@ namespace DataQualityCheck
                              flagEmailerSummary = true;
                              WriteToLogFile("Changed File: " + selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd"), selection);
 
-                             strRespectiveMonthFile = "";
-                             strRespectiveMonthFile = selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_*." + FILEEXTENSION; //match hashcode from file as its already having hashcode
-                             goodFiles = dInfoBackup.GetFiles(strRespectiveMonthFile);
+                             strRespectiveDayFile = "";
+                             strRespectiveDayFile = selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_*." + FILEEXTENSION; //match hashcode from file as its already having hashcode
+                             matchingFiles = dInfoBackup.GetFiles(strRespectiveDayFile);
                              // When no backup file matches, the name stays the wildcard pattern,
                              // File.Exists below is false, and nothing is moved to the verify
                              // folder.
-                             if (goodFiles.Length > 0)
+                             if (matchingFiles.Length > 0)
                              {
-                                 backupFilename = goodFiles[0];
-                                 strRespectiveMonthFile = backupFilename.Name.ToString();
+                                 backupFilename = matchingFiles[0];
+                                 strRespectiveDayFile = backupFilename.Name.ToString();
                              }
 
-                             strbackupFileName = strRespectiveMonthFile;
+                             strbackupFileName = strRespectiveDayFile;
 
                              //keep before filename in verify folder for comparision 
                              if (File.Exists(BACKUPTXTPATH + "\\" + strbackupFileName))
@@ -933,23 +933,23 @@ namespace DataQualityCheck
                             
                              WriteToLogFile("Created BackUpTxtPath File : " + selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_" + lstrMD5 + "." + FILEEXTENSION, selection);
                             
-                             string setStripped = "";
+                             string strQry = "";
                              // This reuses cmd, which still holds the three parameters of the
                              // SELECT above in the same order as the ?s here. It must run before
                              // the parameters are cleared and before the UPDATE below, so that the
                              // archived row keeps the old hash.
-                             setStripped = "insert into SPLITFILEINFO_MovedEntries select *, getdate() from SPLITFILEINFO where distributor = ? and date=? and filetype=? ";
+                             strQry = "insert into SPLITFILEINFO_MovedEntries select *, getdate() from SPLITFILEINFO where distributor = ? and date=? and filetype=? ";
                              cmd.Connection = conn1;
-                             cmd.CommandText = setStripped;
+                             cmd.CommandText = strQry;
                              cmd.ExecuteNonQuery();
                              WriteToLogFile("Inserted SPLITFILEINFO_MovedEntries: " + strHashCode, selection);
 
-                             setStripped = "";
+                             strQry = "";
                              // The parameters are added in the order of the ?s: hash first, then
                              // distributor, date and file type.
-                             setStripped = "Update SPLITFILEINFO set Hashcode=?,TimeStamp = getdate() where distributor = ? and date=? and filetype=? ";
+                             strQry = "Update SPLITFILEINFO set Hashcode=?,TimeStamp = getdate() where distributor = ? and date=? and filetype=? ";
                              cmd.Connection = conn1;
-                             cmd.CommandText = setStripped;
+                             cmd.CommandText = strQry;
                              cmd.Parameters.Clear();
                              cmd.Parameters.AddWithValue("@Hashcode", lstrMD5);
                              cmd.Parameters.AddWithValue("@distributor", DIST_ID);
@@ -968,14 +968,14 @@ namespace DataQualityCheck
                  newFilesCount = 0;
                   conn1.Close();
             }
-            catch (Exception bb)
+            catch (Exception ex)
             {
                 // A failed call releases the day file and conn1, so that the next call can run.
                 if (streamWriter != null) streamWriter.Close();
                 if (writer != null) writer.Close();
                 conn1.Close();
                 flagFilesFailed = true;
-                WriteToLogFile("CreateSelectionFiles ", bb.Message);
+                WriteToLogFile("CreateSelectionFiles ", ex.Message);
             }
 
         }
