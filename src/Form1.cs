@@ -129,11 +129,7 @@ namespace DataQualityCheck
                     sw.WriteLine("col10=prst Double");
                     sw.WriteLine("Col11=ExpiryDate Text");
                     sw.WriteLine("Col12=LastEditDate DateTime");
-                    sw.Close();
-                    sw.Dispose();
                 }
-                fs.Close();
-                fs.Dispose();
             }
 
             // dtColumns defines the layout of the parsed table: the distributor id followed by the
@@ -164,7 +160,6 @@ namespace DataQualityCheck
             DataTable dt = null;
             try
             {
-                string strImportString = string.Empty;
                 DateTime dateNull = new DateTime(1900, 1, 1);
                 string strDateNull = dateNull.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture);
 
@@ -175,14 +170,14 @@ namespace DataQualityCheck
                 int rowCounter = 0;
                 for (rowCounter = 0; rowCounter < dtColumns.Columns.Count; rowCounter++)
                 {
-                    if (dtColumns.Columns[rowCounter].ColumnName.ToString().Equals("salequantity")) dtCSV.Columns.Add(dtColumns.Columns[rowCounter].ColumnName.ToString(), typeof(decimal));
-                    else dtCSV.Columns.Add(dtColumns.Columns[rowCounter].ColumnName.ToString());
+                    if (dtColumns.Columns[rowCounter].ColumnName.Equals("salequantity")) dtCSV.Columns.Add(dtColumns.Columns[rowCounter].ColumnName, typeof(decimal));
+                    else dtCSV.Columns.Add(dtColumns.Columns[rowCounter].ColumnName);
                 }
 
                 // dtToday is refreshed by every WriteToLogFile call, so this is today's date. With
                 // an empty strServerdateFormat, ToString uses the general date/time pattern of the
                 // current culture.
-                string strLastEditDate = Convert.ToDateTime(dtToday.ToString()).ToString(strServerdateFormat);
+                string strLastEditDate = dtToday.ToString(strServerdateFormat);
                 try
                 {
                     using (StreamReader objReader = File.OpenText(path + "\\" + fileName))
@@ -408,7 +403,6 @@ namespace DataQualityCheck
         {
             try
             {
-                string fileType = "";
                 string ConString = System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString();
                 string FromDate = System.Configuration.ConfigurationSettings.AppSettings["FromDate"].ToString();
                 string ToDate = System.Configuration.ConfigurationSettings.AppSettings["ToDate"].ToString();
@@ -436,7 +430,6 @@ namespace DataQualityCheck
                 while (objread.Read())
                 {
                     int filecount = 0;
-                    int DBCount = 0;
                     // The id is normalised through int.Parse so that it matches file names, for
                     // example "000000000000042" becomes "42". It is padded back to 15 digits for
                     // the insert below.
@@ -445,7 +438,7 @@ namespace DataQualityCheck
                     DateTime dtDate = DateTime.Parse(objread["date"].ToString());
 
                     DirectoryInfo info = new DirectoryInfo(BackupTXTPath);
-                    DataTable dtableCSVData  = new DataTable();
+                    DataTable dtableCSVData;
 
                     string pattern = "IN_" + distid + "_" + dateFormat + "_*";
                     decimal FileSalesQuantity = new decimal(0);
@@ -454,9 +447,8 @@ namespace DataQualityCheck
                     foreach (var fsi in info.GetFileSystemInfos(pattern + ".*"))
                     {
                         var fi = (FileInfo)fsi;
-                        iniFileCreationCSVImport(BackupTXTPath, fi.Name.ToString(), ",");
-                        dtableCSVData = new DataTable();
-                        dtableCSVData = ReadCSVToTableImporting(BackupTXTPath, fi.Name.ToString(), pattern, distid);
+                        iniFileCreationCSVImport(BackupTXTPath, fi.Name, ",");
+                        dtableCSVData = ReadCSVToTableImporting(BackupTXTPath, fi.Name, pattern, distid);
                         // A file that could not be read is logged and skipped.
                         if (dtableCSVData == null) continue;
                         filecount = dtableCSVData.Rows.Count;
@@ -554,7 +546,6 @@ namespace DataQualityCheck
             DataSet dsXML = new DataSet();
             DataSet dsXMLv1 = new DataSet();
 
-            string strMessage = "";
             string companyName = "";
 
             try
@@ -683,27 +674,18 @@ namespace DataQualityCheck
                         FOLDERPATH = dtSettings.Rows[0]["FOLDERPATH"].ToString();
                         WriteToLogFile("Fetched Settings.xml ", "Done");
 
-                        DateTime dtFromDate = new DateTime();
-                        dtFromDate = dtpFromDate.Value;
-                        DateTime dtToDate = new DateTime();
-                        dtToDate = dtpToDate.Value;
+                        DateTime dtFromDate = dtpFromDate.Value;
+                        DateTime dtToDate = dtpToDate.Value;
 
                         d = new DirectoryInfo(FOLDERPATH);
 
-                        string fileNameOS = "";
-                        string fileNameBill = "";
-                        string fileNameRT = "";
-                        string distid = "";
                         string fileSequence = "";
-                        string filename = "";
 
                         if (conn.State == ConnectionState.Closed)
                         {
                             conn.Open();
                         }
-                        string cmdText1 = "";
-
-                        cmdText1 = "select distinct PDistributor.DistributorId as DistributorId,PDistributor.Distributor, FileSequence,UPCFromTextFile,UnitFromVolume,ERPCODE,NamingConvension, a.controlid as FileType, b.ControlId as FileExtension, DateFormat from DistributorFileTypeSettings,PDistributor, FileTypemaster a, FileTypeMaster b where PDistributor.DistributorId=DistributorFileTypeSettings.Distributorid and a.id=DistributorFileTypeSettings.filetype and b.id=DistributorFileTypeSettings.FileExtension and pdistributor.IsActive=1 ";
+                        string cmdText1 = "select distinct PDistributor.DistributorId as DistributorId,PDistributor.Distributor, FileSequence,UPCFromTextFile,UnitFromVolume,ERPCODE,NamingConvension, a.controlid as FileType, b.ControlId as FileExtension, DateFormat from DistributorFileTypeSettings,PDistributor, FileTypemaster a, FileTypeMaster b where PDistributor.DistributorId=DistributorFileTypeSettings.Distributorid and a.id=DistributorFileTypeSettings.filetype and b.id=DistributorFileTypeSettings.FileExtension and pdistributor.IsActive=1 ";
                         // "0" is the value of the placeholder row added to the combo box, and it
                         // means no filter.
                         if (cmbDistributor.SelectedValue.ToString() != "0")
@@ -727,9 +709,6 @@ namespace DataQualityCheck
                         WriteToLogFile("Fetched Distributor details ", "Done");
                         while (loReader1.Read())
                         {
-                            int icounter = 0;
-                            bool flagEdit = false;
-                            
                             // These fields are set before each call because CreateSelectionFiles
                             // reads them instead of taking them as arguments.
                             FILEEXTENSION = loReader1["FileExtension"].ToString().ToUpper();
@@ -802,16 +781,14 @@ namespace DataQualityCheck
                 // conn1 is opened here and closed at the end of the method, or in the catch.
                 conn1.Open();
 
-                string cmdText1 = selectCommandText;
-                OdbcDataAdapter loAdapter1;
-                loAdapter1 = new OdbcDataAdapter(cmdText1, conn1);
+                OdbcDataAdapter loAdapter1 = new OdbcDataAdapter(selectCommandText, conn1);
                 loAdapter1.SelectCommand.Parameters.AddWithValue("@DistributorId", DIST_ID);
                 loAdapter1.SelectCommand.Parameters.AddWithValue("@StartDate", StartDate.ToString("dd/MMM/yyyy"));
                 loAdapter1.SelectCommand.Parameters.AddWithValue("@EndDate", EndDate.ToString("dd/MMM/yyyy"));
                 loAdapter1.SelectCommand.Parameters.AddWithValue("@Selection", selection);
                 loAdapter1.SelectCommand.CommandTimeout = 0;
                 DataSet dsDayWise = new DataSet();
-                DataTable dtDayWise = new DataTable("Customer");
+                DataTable dtDayWise;
 
                 string strRespectiveDayFile = "";
                 string strbackupFileName = "";
@@ -886,7 +863,6 @@ namespace DataQualityCheck
 
                      lstrMD5String = "";
                      string strHashCode = "";
-                     string strNewHashCode = "";
                      cmd = new OdbcCommand("SELECT HashCode FROM SPLITFILEINFO WHERE distributor = ? and date=? and filetype=?",conn1);
                      cmd.Parameters.AddWithValue("@distributor", DIST_ID);
                      cmd.Parameters.AddWithValue("@date", day.Date.ToString("dd/MMM/yyyy"));
@@ -904,7 +880,6 @@ namespace DataQualityCheck
                              flagEmailerSummary = true;
                              WriteToLogFile("Changed File: " + selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd"), selection);
 
-                             strRespectiveDayFile = "";
                              strRespectiveDayFile = selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_*." + FILEEXTENSION; //match hashcode from file as its already having hashcode
                              matchingFiles = dInfoBackup.GetFiles(strRespectiveDayFile);
                              // When no backup file matches, the name stays the wildcard pattern,
@@ -913,7 +888,7 @@ namespace DataQualityCheck
                              if (matchingFiles.Length > 0)
                              {
                                  backupFilename = matchingFiles[0];
-                                 strRespectiveDayFile = backupFilename.Name.ToString();
+                                 strRespectiveDayFile = backupFilename.Name;
                              }
 
                              strbackupFileName = strRespectiveDayFile;
@@ -933,18 +908,16 @@ namespace DataQualityCheck
                             
                              WriteToLogFile("Created BackUpTxtPath File : " + selection + "_" + int.Parse(DIST_ID).ToString() + "_" + day.Date.ToString("yyyyMMdd") + "_" + lstrMD5 + "." + FILEEXTENSION, selection);
                             
-                             string strQry = "";
                              // This reuses cmd, which still holds the three parameters of the
                              // SELECT above in the same order as the ?s here. It must run before
                              // the parameters are cleared and before the UPDATE below, so that the
                              // archived row keeps the old hash.
-                             strQry = "insert into SPLITFILEINFO_MovedEntries select *, getdate() from SPLITFILEINFO where distributor = ? and date=? and filetype=? ";
+                             string strQry = "insert into SPLITFILEINFO_MovedEntries select *, getdate() from SPLITFILEINFO where distributor = ? and date=? and filetype=? ";
                              cmd.Connection = conn1;
                              cmd.CommandText = strQry;
                              cmd.ExecuteNonQuery();
                              WriteToLogFile("Inserted SPLITFILEINFO_MovedEntries: " + strHashCode, selection);
 
-                             strQry = "";
                              // The parameters are added in the order of the ?s: hash first, then
                              // distributor, date and file type.
                              strQry = "Update SPLITFILEINFO set Hashcode=?,TimeStamp = getdate() where distributor = ? and date=? and filetype=? ";
